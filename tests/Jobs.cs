@@ -138,6 +138,8 @@ public class Jobs : IDisposable
         Assert.Contains("Walking False", Play("30 D"));
         Assert.True(Near(player.position - start, 3 * cam.right, 0.01f));
         Assert.True(Near(player.forward, cam.forward, 0.1f));
+        Play("mouse 0 500", "S");
+        Assert.Equal(0, player.position.y);
     }
 
     [Fact]
