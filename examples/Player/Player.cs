@@ -108,10 +108,11 @@ public static class Player
         HashSet<KeyCode> keys = new();
         List<Action> once = new();
         float dx = 0, dy = 0;
+        GameObject player = GameObject.Find("Player");
         for (int i = counted ? 1 : 0; i < words.Length; i++)
         {
             string word = words[i], name = i + 1 < words.Length ? words[i + 1] : "";
-            GameObject player = GameObject.Find("Player"), touched = GameObject.Find(name);
+            GameObject touched = GameObject.Find(name);
             if (Enum.GetNames<KeyCode>().Contains(word))
             {
                 keys.Add(Enum.Parse<KeyCode>(word));
